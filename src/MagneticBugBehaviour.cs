@@ -1,0 +1,329 @@
+using UnityEngine;
+
+/// <summary>
+/// Bug that chases the player with timed impulses, pauses for enemies closer to its target and
+/// takes a one-tick detour after touching a crate.
+/// </summary>
+public class MagneticBugBehaviour : MonoBehaviour
+{
+
+    public GameObject player;
+    public float maxForce;
+    public float maxSpeed;
+    public float aiLevel;
+    public AudioClip magneticBugCrash;
+    public AudioClip splash;
+    Animator anim;
+    Rigidbody2D rigidBody2D;
+    AudioSource audioSource;
+    Vector3 playerPosition;
+
+    bool movementAvailable;
+    bool avoidingCrate;
+    bool alive;
+
+    private enum BugHeadingStatus { up, down, right, left };
+    BugHeadingStatus bugHeadingStatus;
+
+    private enum CrateSide { crateUpUp, crateUpLeft, crateUpDown, crateUpRight, crateDownUp, crateDownLeft, crateDownDown, crateDownRight };
+    CrateSide crateSide;
+
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        bugHeadingStatus = BugHeadingStatus.down;
+        crateSide = CrateSide.crateDownDown;
+        alive = true;
+        // Overwrites any player assigned in the inspector with the object named Player.
+        player = GameObject.Find("Player");
+        rigidBody2D = GetComponent<Rigidbody2D>();
+        anim = GetComponent<Animator>();
+        movementAvailable = true;
+        avoidingCrate = false;
+
+        // The first AI tick comes after 1 s, then one every aiLevel seconds. A smaller aiLevel
+        // gives more frequent impulses.
+        InvokeRepeating("MagneticBugAI", 1.0f, aiLevel);
+
+    }
+
+    void Awake() {
+
+        audioSource = GetComponent<AudioSource>();
+
+    }
+
+    void MagneticBugAI() {
+
+        if ((!avoidingCrate) && (movementAvailable)) {
+            acquireTarget();
+            moveToTarget();
+        }
+        else {
+            // A pause lasts exactly one tick: this tick only re-enables movement, and a pending
+            // crate detour waits for the next one.
+            if (!movementAvailable) {
+                movementAvailable = true;
+                return;
+            }
+
+            if (avoidingCrate) {
+                avoidingCrateMovement();
+                moveToTarget();
+                // The detour lasts one tick, and the next tick retargets the player.
+                avoidingCrate = false;
+            }
+        }
+    }
+
+    void acquireTarget() {
+
+        playerPosition = player.transform.position;
+
+    }
+
+    //logica de movimento, avanço do objeto para a posição na tela
+    void moveToTarget() {
+
+        // The push is always maxForce toward the target. It is zero when the bug stands on the
+        // target, since normalizing a zero vector gives zero.
+        if (movementAvailable) 
+            rigidBody2D.AddForce((playerPosition - rigidBody2D.transform.position).normalized * maxForce, ForceMode2D.Impulse);
+
+    }
+
+    private void FixedUpdate()
+    {
+
+        if (alive) {
+
+            float desiredHeading = getHeading(this.transform.position, playerPosition);
+
+            setHeading(desiredHeading);
+
+            // The clamp keeps the direction: velocity (3,4) with maxSpeed 2.5 becomes (1.5,2).
+            if (rigidBody2D.velocity.magnitude > maxSpeed) {
+
+                rigidBody2D.velocity = rigidBody2D.velocity.normalized * maxSpeed;
+
+            }
+
+
+        } else {
+
+            rigidBody2D.velocity = new Vector2(0.0f, 0.0f);
+            audioSource.PlayOneShot(splash,0.1f);
+            DeadAnimation();
+            // The 0.8 s delay lets the death animation and splash play before removal.
+            Invoke("DestroyObject", 0.8f);
+
+        }
+    }
+
+    /// <summary>
+    /// Pauses when the other enemy is as close or closer to the current target, equal distances
+    /// included.
+    /// </summary>
+    void checkMovementAvailable(Collider2D other) {
+
+        float distPlayer = Vector3.Distance(this.transform.position, playerPosition);
+        float distEnemy = Vector3.Distance(other.transform.position, playerPosition);
+
+        if (distPlayer >= distEnemy)
+            movementAvailable = false;
+        else
+            movementAvailable = true;
+
+    }
+
+    private void OnTriggerEnter2D(Collider2D other)
+    {
+
+        // Enter fires once per contact, so a lingering enemy causes only one pause.
+        if (other.gameObject.CompareTag("Enemy")) {
+           
+            checkMovementAvailable(other);
+
+        } else if (other.gameObject.CompareTag("Water")) {
+
+            alive = false;
+
+        } else if (other.gameObject.CompareTag("Crate")) {
+
+            avoidingCrate = true;
+
+            // Only these exact names pick a side. Other Crate-tagged objects keep the previous
+            // crateSide, which starts as crateDownDown.
+            if (other.name == "CrateUpColD")
+                crateSide = CrateSide.crateUpDown;
+            if (other.name == "CrateUpColU")
+                crateSide = CrateSide.crateUpUp;
+            if (other.name == "CrateUpColL")
+                crateSide = CrateSide.crateUpLeft;
+            if (other.name == "CrateUpColR")
+                crateSide = CrateSide.crateUpRight;
+
+            if (other.name == "CrateDownColD")
+                crateSide = CrateSide.crateDownDown;
+            if (other.name == "CrateDownColU")
+                crateSide = CrateSide.crateDownUp;
+            if (other.name == "CrateDownColL")
+                crateSide = CrateSide.crateDownLeft;
+            if (other.name == "CrateDownColR")
+                crateSide = CrateSide.crateDownRight;
+        } else if (other.gameObject.name.Equals("Player")) {
+
+            audioSource.PlayOneShot(magneticBugCrash, 0.1f);
+
+        }
+
+    }
+
+    float getHeading(Vector3 start, Vector3 end) {
+
+        Vector2 dir;
+        dir.x = end.x - start.x;
+        dir.y = end.y - start.y;
+
+        return Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
+
+    }
+
+    void setHeading(float heading) {
+
+        
+        // Atan2 gives -180..180 degrees in four 90-degree sectors. 45 is right, 135 is up, -135 is
+        // down, and Atan2(0,0) = 0 faces right.
+        if ((heading <= 45f) && (heading >= -45f)) {
+
+            bugHeadingStatus = BugHeadingStatus.right;
+            resetAnimationHeading();
+            anim.SetBool("MoveRight",true);
+
+        } else if ((heading > 45f) && (heading <= 135f)) {
+
+            bugHeadingStatus = BugHeadingStatus.up;
+            resetAnimationHeading();
+            anim.SetBool("MoveUp", true);
+
+        } else if ((heading > 135f) || (heading < -135f)) {
+
+            bugHeadingStatus = BugHeadingStatus.left;
+            resetAnimationHeading();
+            anim.SetBool("MoveLeft", true);
+
+        } else {
+
+            bugHeadingStatus = BugHeadingStatus.down;
+            resetAnimationHeading();
+            anim.SetBool("MoveDown", true);
+
+        }
+    }
+
+
+    //movimento especial caso o bug se aproxima de uma das caixas
+    //direciona os bugs de acordo com o lado das caixas em que o bug se aproximou
+    void avoidingCrateMovement() {
+
+        // Fixed world coordinates, tied to where the scene places the two crates.
+        Vector3 target = Vector3.zero;
+
+        switch (crateSide) {
+
+            case CrateSide.crateUpDown:
+                target.x = 9.5f;
+                target.y = 0f;
+                target.z = 0.0f;
+                break;
+
+            case CrateSide.crateUpLeft:
+                target.x = 6.65f;
+                target.y = 0f;
+                target.z = 0.0f;
+                break;
+
+            case CrateSide.crateUpRight:
+                target.x = 13.40f;
+                target.y = 0f;
+                target.z = 0.0f;
+                break;
+
+            case CrateSide.crateUpUp:
+                target.x = 9.5f;
+                target.y = 7f;
+                target.z = 0.0f;
+                break;
+
+            case CrateSide.crateDownDown:
+                target.x = -7.3f;
+                target.y = -7f;
+                target.z = 0.0f;
+                break;
+
+            case CrateSide.crateDownLeft:
+                target.x = -10.8f;
+                target.y = 0f;
+                target.z = 0.0f;
+                break;
+
+            case CrateSide.crateDownRight:
+                target.x = -4.5f;
+                target.y = 0;
+                target.z = 0.0f;
+                break;
+
+            case CrateSide.crateDownUp:
+                target.x = -7.1f;
+                target.y = 0f;
+                target.z = 0.0f;
+                break;
+
+        }
+
+        // Stored as the target so the impulse and the facing both aim at the waypoint.
+        playerPosition = target;
+        float desiredHeading = getHeading(this.transform.position, target);
+        setHeading(desiredHeading);
+
+        
+    }
+
+    void DeadAnimation() {
+
+        // The walk flags are cleared so the death clip for the last heading is the only flag set.
+        resetAnimationHeading();
+        if(bugHeadingStatus == BugHeadingStatus.down)
+            anim.SetBool("DeadFront",true);
+        else if (bugHeadingStatus == BugHeadingStatus.up)
+            anim.SetBool("DeadBack", true);
+        else if (bugHeadingStatus == BugHeadingStatus.left)
+            anim.SetBool("DeadLeft", true);
+        else if (bugHeadingStatus == BugHeadingStatus.right)
+            anim.SetBool("DeadRight", true);
+
+    }
+
+    void DestroyObject() {
+
+        Destroy(this.gameObject);
+
+    }
+    /// <summary>
+    /// Clears every flag, so at most one animator bool is true at a time.
+    /// </summary>
+    void resetAnimationHeading() {
+
+        anim.SetBool("MoveDown", false);
+        anim.SetBool("MoveUp", false);
+        anim.SetBool("MoveRight", false);
+        anim.SetBool("MoveLeft", false);
+        anim.SetBool("DeadFront", false);
+        anim.SetBool("DeadLeft", false);
+        anim.SetBool("DeadRight", false);
+        anim.SetBool("DeadBack", false);
+
+    }
+
+}
