@@ -89,7 +89,7 @@ dynamic Chaser(MonoBehaviour bug)
     return chaser;
 }
 
-GameObject Collider(string name, string tag) => Body(new GameObject(name), tag, 0, 0);
+GameObject Collider(string name, string tag) => new GameObject(name) { tag = tag }.AddComponent<Collider2D>().gameObject;
 
 // Physics detects no overlaps here: a contact is delivered as Unity delivers it, to the one touched.
 void Touch(GameObject touched, GameObject other) => touched.SendMessage("OnTriggerEnter2D", other.GetComponent<Collider2D>());
