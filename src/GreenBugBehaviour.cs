@@ -23,6 +23,7 @@ public class GreenBugBehaviour : MonoBehaviour
     bool movementAvailable;
     bool avoidingCrate;
     bool alive;
+    bool dying;
 
     bool followMagnetic;
 
@@ -159,6 +160,10 @@ public class GreenBugBehaviour : MonoBehaviour
         } else {
 
             rigidBody2D.velocity = new Vector2(0.0f, 0.0f);
+            // It is held still every step; the splash, death bool and destroy come only once.
+            if (dying)
+                return;
+            dying = true;
             audioSource.PlayOneShot(splash,0.1f);
             DeadAnimation();
             // The 0.8 s delay gives the death animation and splash time to play before the object

@@ -21,6 +21,7 @@ public class MagneticBugBehaviour : MonoBehaviour
     bool movementAvailable;
     bool avoidingCrate;
     bool alive;
+    bool dying;
 
     private enum BugHeadingStatus { up, down, right, left };
     BugHeadingStatus bugHeadingStatus;
@@ -113,6 +114,10 @@ public class MagneticBugBehaviour : MonoBehaviour
         } else {
 
             rigidBody2D.velocity = new Vector2(0.0f, 0.0f);
+            // It is held still every step; the splash, death bool and destroy come only once.
+            if (dying)
+                return;
+            dying = true;
             audioSource.PlayOneShot(splash,0.1f);
             DeadAnimation();
             // The 0.8 s delay lets the death animation and splash play before removal.

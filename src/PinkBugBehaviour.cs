@@ -20,6 +20,7 @@ public class PinkBugBehaviour : MonoBehaviour
     bool movementAvailable;
     bool avoidingCrate;
     bool alive;
+    bool dying;
 
     AudioSource audioSource;
 
@@ -85,10 +86,10 @@ public class PinkBugBehaviour : MonoBehaviour
     //logica de movimento, avanço do objeto para a posição na tela
     void moveToTarget() {
 
-        // Pushes with maxForce toward the player's current position. The push is zero when the bug
-        // is on top of the player, since normalizing a zero vector gives zero.
+        // Pushes with maxForce toward the target. The push is zero when the bug is on its target,
+        // since normalizing a zero vector gives zero.
         if (movementAvailable) 
-            rigidBody2D.AddForce((player.transform.position - rigidBody2D.transform.position).normalized * maxForce, ForceMode2D.Impulse);
+            rigidBody2D.AddForce((playerPosition - rigidBody2D.transform.position).normalized * maxForce, ForceMode2D.Impulse);
 
     }
 
@@ -97,7 +98,8 @@ public class PinkBugBehaviour : MonoBehaviour
 
         if (alive) {
 
-            // Facing uses playerPosition, which the AI tick refreshes from the player.
+            // Facing uses playerPosition, the target of the last AI tick: the player or a crate
+            // waypoint.
             float desiredHeading = getHeading(this.transform.position, playerPosition);
 
             setHeading(desiredHeading);
@@ -113,6 +115,10 @@ public class PinkBugBehaviour : MonoBehaviour
         } else {
 
             rigidBody2D.velocity = new Vector2(0.0f, 0.0f);
+            // It is held still every step; the splash, death bool and destroy come only once.
+            if (dying)
+                return;
+            dying = true;
             // The splash plays at half the volume of the crash sound.
             audioSource.PlayOneShot(splash, 0.05f);
             DeadAnimation();
@@ -257,7 +263,7 @@ public class PinkBugBehaviour : MonoBehaviour
 
                 case CrateSide.crateUpUp:
                     target.x = 9.5f;
-                    target.y = 2f;
+                    target.y = 7f;
                     target.z = 0.0f;
                     break;
 
@@ -287,6 +293,8 @@ public class PinkBugBehaviour : MonoBehaviour
 
             }
 
+            // Stored as the target so the impulse and the facing both aim at the waypoint.
+            playerPosition = target;
             float desiredHeading = getHeading(this.transform.position, target);
             setHeading(desiredHeading);
 

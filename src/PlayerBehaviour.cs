@@ -67,9 +67,13 @@ public class PlayerBehaviour : MonoBehaviour
                     vHeading.z = 0;
                 }
             }
+            else
+            {
+                vMovement = new Vector2(0, 0);
+            }
 
-            // vMovement is only reassigned on a moved touch, so once any swipe has happened the
-            // idle branch is never taken again and the last move animation stays set.
+            // With no touch on the screen vMovement is zero, and the idle bool of the last heading
+            // shows.
             if (vMovement.x == 0 && vMovement.y == 0)
             {
                 // vAux is never assigned, so it stays at zero and the angle comes from vHeading

@@ -70,11 +70,13 @@ public class BugTests
         Engine.Run(0.02f);
         body.gameObject.SendMessage("OnTriggerEnter2D", World.Collider("CrateDownColL", "Crate"));
         Engine.Run(0.98f);
-        var toWaypoint = type != typeof(PinkBugBehaviour);
-        Assert.Equal(toWaypoint ? -1 : 1, body.velocity.x);
+        var waypoint = new Vector2(-10.8f, type == typeof(PinkBugBehaviour) ? -3.5f : 0).normalized;
+        var detour = body.velocity;
+        Assert.Equal(waypoint.x, detour.x, 4);
+        Assert.Equal(waypoint.y, detour.y, 4);
         Assert.Equal(move + "Left", body.GetComponent<Animator>().ToString());
         Engine.Run(0.5f);
-        Assert.Equal(toWaypoint ? 0 : 2, body.velocity.x, 4);
+        Assert.Equal(1, body.velocity.x - detour.x, 3);
     }
 
     [Theory]
@@ -95,6 +97,7 @@ public class BugTests
         Assert.Equal(splashVolume, audio.played[1].volume);
         Assert.Equal(dead + "Left", body.GetComponent<Animator>().ToString());
         Engine.Run(0.7f);
+        Assert.Equal(2, audio.played.Count);
         Assert.NotNull(GameObject.FindWithTag("Enemy"));
         Engine.Run(0.12f);
         Assert.True(body.gameObject == null);

@@ -29,8 +29,9 @@ public class PlayerTests
         Assert.True(animator.GetBool("idleFront"));
         Swipe(TouchPhase.Moved, 0, 3);
         Assert.Equal(new Vector2(0, 6), animator.GetComponent<Rigidbody2D>().velocity);
-        Engine.Run(0.02f);
         Assert.Equal("moveUp", animator.ToString());
+        Engine.Run(0.02f);
+        Assert.Equal("idleBack", animator.ToString());
     }
 
     [Theory]
