@@ -17,7 +17,7 @@ public class GreenBugBehaviour : MonoBehaviour
     public AudioClip splash;
     Animator anim;
     Rigidbody2D rigidBody2D;
-    Vector3 playerPosition;
+    Vector3 targetPosition;
     AudioSource audioSource;
 
     bool movementAvailable;
@@ -117,13 +117,13 @@ public class GreenBugBehaviour : MonoBehaviour
 
     void acquireMagneticTarget() {
 
-        playerPosition = magneticBug.transform.position;
+        targetPosition = magneticBug.transform.position;
 
     }
 
     void acquireTarget() {
 
-        playerPosition = player.transform.position;
+        targetPosition = player.transform.position;
 
     }
 
@@ -133,7 +133,7 @@ public class GreenBugBehaviour : MonoBehaviour
          // The push is always maxForce, whatever the distance. Normalizing a zero vector gives
          // zero, so there is no push when the bug is on its target.
          if (movementAvailable && alive)
-            rigidBody2D.AddForce((playerPosition - rigidBody2D.transform.position).normalized * maxForce, ForceMode2D.Impulse);
+            rigidBody2D.AddForce((targetPosition - rigidBody2D.transform.position).normalized * maxForce, ForceMode2D.Impulse);
 
     }
 
@@ -144,7 +144,7 @@ public class GreenBugBehaviour : MonoBehaviour
 
             // Facing uses the target stored by the last AI tick, so it can trail the player by up
             // to aiLevel seconds.
-            float desiredHeading = getHeading(this.transform.position, playerPosition);
+            float desiredHeading = getHeading(this.transform.position, targetPosition);
 
             setHeading(desiredHeading);
 
@@ -179,10 +179,10 @@ public class GreenBugBehaviour : MonoBehaviour
     /// </summary>
     void checkMovementAvailable(Collider2D other) {
 
-        float distPlayer = Vector3.Distance(this.transform.position, playerPosition);
-        float distEnemy = Vector3.Distance(other.transform.position, playerPosition);
+        float distBug = Vector3.Distance(this.transform.position, targetPosition);
+        float distEnemy = Vector3.Distance(other.transform.position, targetPosition);
 
-        if (distPlayer >= distEnemy)
+        if (distBug >= distEnemy)
             movementAvailable = false;
         else
             movementAvailable = true;
@@ -338,7 +338,7 @@ public class GreenBugBehaviour : MonoBehaviour
         }
 
         // Stored as the target so both the impulse and the facing aim at the waypoint.
-        playerPosition = target;
+        targetPosition = target;
         float desiredHeading = getHeading(this.transform.position, target);
         setHeading(desiredHeading);
 

@@ -16,7 +16,7 @@ public class MagneticBugBehaviour : MonoBehaviour
     Animator anim;
     Rigidbody2D rigidBody2D;
     AudioSource audioSource;
-    Vector3 playerPosition;
+    Vector3 targetPosition;
 
     bool movementAvailable;
     bool avoidingCrate;
@@ -80,7 +80,7 @@ public class MagneticBugBehaviour : MonoBehaviour
 
     void acquireTarget() {
 
-        playerPosition = player.transform.position;
+        targetPosition = player.transform.position;
 
     }
 
@@ -90,7 +90,7 @@ public class MagneticBugBehaviour : MonoBehaviour
         // The push is always maxForce toward the target. It is zero when the bug stands on the
         // target, since normalizing a zero vector gives zero.
         if (movementAvailable) 
-            rigidBody2D.AddForce((playerPosition - rigidBody2D.transform.position).normalized * maxForce, ForceMode2D.Impulse);
+            rigidBody2D.AddForce((targetPosition - rigidBody2D.transform.position).normalized * maxForce, ForceMode2D.Impulse);
 
     }
 
@@ -99,7 +99,7 @@ public class MagneticBugBehaviour : MonoBehaviour
 
         if (alive) {
 
-            float desiredHeading = getHeading(this.transform.position, playerPosition);
+            float desiredHeading = getHeading(this.transform.position, targetPosition);
 
             setHeading(desiredHeading);
 
@@ -132,10 +132,10 @@ public class MagneticBugBehaviour : MonoBehaviour
     /// </summary>
     void checkMovementAvailable(Collider2D other) {
 
-        float distPlayer = Vector3.Distance(this.transform.position, playerPosition);
-        float distEnemy = Vector3.Distance(other.transform.position, playerPosition);
+        float distBug = Vector3.Distance(this.transform.position, targetPosition);
+        float distEnemy = Vector3.Distance(other.transform.position, targetPosition);
 
-        if (distPlayer >= distEnemy)
+        if (distBug >= distEnemy)
             movementAvailable = false;
         else
             movementAvailable = true;
@@ -288,7 +288,7 @@ public class MagneticBugBehaviour : MonoBehaviour
         }
 
         // Stored as the target so the impulse and the facing both aim at the waypoint.
-        playerPosition = target;
+        targetPosition = target;
         float desiredHeading = getHeading(this.transform.position, target);
         setHeading(desiredHeading);
 

@@ -15,7 +15,7 @@ public class PinkBugBehaviour : MonoBehaviour
     public AudioClip splash;
     Animator anim;
     Rigidbody2D rigidBody2D;
-    Vector3 playerPosition;
+    Vector3 targetPosition;
 
     bool movementAvailable;
     bool avoidingCrate;
@@ -79,7 +79,7 @@ public class PinkBugBehaviour : MonoBehaviour
 
     void acquireTarget() {
 
-        playerPosition = player.transform.position;
+        targetPosition = player.transform.position;
 
     }
 
@@ -89,7 +89,7 @@ public class PinkBugBehaviour : MonoBehaviour
         // Pushes with maxForce toward the target. The push is zero when the bug is on its target,
         // since normalizing a zero vector gives zero.
         if (movementAvailable) 
-            rigidBody2D.AddForce((playerPosition - rigidBody2D.transform.position).normalized * maxForce, ForceMode2D.Impulse);
+            rigidBody2D.AddForce((targetPosition - rigidBody2D.transform.position).normalized * maxForce, ForceMode2D.Impulse);
 
     }
 
@@ -98,9 +98,9 @@ public class PinkBugBehaviour : MonoBehaviour
 
         if (alive) {
 
-            // Facing uses playerPosition, the target of the last AI tick: the player or a crate
+            // Facing uses targetPosition, the target of the last AI tick: the player or a crate
             // waypoint.
-            float desiredHeading = getHeading(this.transform.position, playerPosition);
+            float desiredHeading = getHeading(this.transform.position, targetPosition);
 
             setHeading(desiredHeading);
 
@@ -133,10 +133,10 @@ public class PinkBugBehaviour : MonoBehaviour
     /// </summary>
     void checkMovementAvailable(Collider2D other) {
 
-        float distPlayer = Vector3.Distance(this.transform.position, playerPosition);
-        float distEnemy = Vector3.Distance(other.transform.position, playerPosition);
+        float distBug = Vector3.Distance(this.transform.position, targetPosition);
+        float distEnemy = Vector3.Distance(other.transform.position, targetPosition);
 
-        if (distPlayer >= distEnemy)
+        if (distBug >= distEnemy)
             movementAvailable = false;
         else
             movementAvailable = true;
@@ -294,7 +294,7 @@ public class PinkBugBehaviour : MonoBehaviour
             }
 
             // Stored as the target so the impulse and the facing both aim at the waypoint.
-            playerPosition = target;
+            targetPosition = target;
             float desiredHeading = getHeading(this.transform.position, target);
             setHeading(desiredHeading);
 
