@@ -16,7 +16,7 @@ public class PlayerBehaviour : MonoBehaviour
 
     // Heading Vector
     private Vector3 vHeading;
-    private Vector3 vAux;
+    private Vector3 vOrigin;
 
     // Rigidbody 2D Player
     private Rigidbody2D body;
@@ -76,13 +76,13 @@ public class PlayerBehaviour : MonoBehaviour
             // shows.
             if (vMovement.x == 0 && vMovement.y == 0)
             {
-                // vAux is never assigned, so it stays at zero and the angle comes from vHeading
+                // vOrigin is never assigned, so it stays at zero and the angle comes from vHeading
                 // alone.
-                setHeading(getHeading(vAux, vHeading), true);
+                setHeading(getHeading(vOrigin, vHeading), true);
             }
             else
             {
-                setHeading(getHeading(vAux, vHeading), false);
+                setHeading(getHeading(vOrigin, vHeading), false);
             }         
 
             // Clamps speed after the impulse, keeping direction; a velocity of 10 with maxSpeed 5
